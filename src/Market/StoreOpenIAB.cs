@@ -15,13 +15,13 @@ namespace Market
 
         static StoreOpenIAB g_instance = null;
 
-        void OnEnabled ()
+        void OnEnable ()
         {
             OpenIABEventManager.purchaseSucceededEvent += IAP_PurchaseSucceded;
             OpenIABEventManager.purchaseFailedEvent += IAP_PurchaseFailed;
         }
 
-        void OnDisabled ()
+        void OnDisable ()
         {
             OpenIABEventManager.purchaseSucceededEvent -= IAP_PurchaseSucceded;
             OpenIABEventManager.purchaseFailedEvent -= IAP_PurchaseFailed;

@@ -1,0 +1,18 @@
+namespace Market
+{
+    public delegate void TransactionHandler (ITransaction transaction);
+
+    public interface ITransaction
+    {
+        float Price { get; set; }
+        float Quantity { get; set; }
+        Product Product { get; set; }
+        Currency Exchange { get; set; }
+        bool BuyOnce { get; set; }
+
+        event TransactionHandler Success;
+        event TransactionHandler Fail;
+
+        void Excecute ();
+    }
+}
