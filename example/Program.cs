@@ -98,9 +98,9 @@ static class Program
 	{
 		Console.WriteLine("== Level d1l1");
 		NewWorld();
-		GameObject game = new GameObject("Game");
-		Host.Set(game.AddComponent<LevelData>(), "Difficulty", 1);
-		Host.Set(game.GetComponent<LevelData>(), "Level", 1);
+		LevelData level = new GameObject("Game").AddComponent<LevelData>();
+		level.Difficulty = 1;
+		level.Level = 1;
 		Rigidbody ball = Add<Rigidbody>("Ball");
 		ball.gameObject.AddComponent<BoxCollider>();
 		Host.Set(ball.gameObject.AddComponent<BallController>(), "force", 20f);

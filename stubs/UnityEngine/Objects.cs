@@ -27,9 +27,9 @@ namespace UnityEngine
 			Host.kept.Remove(go);
 			foreach (Component c in go.components)
 				c.destroyed = true;
-			foreach (Component c in go.components)
+			foreach (MonoBehaviour c in go.components.OfType<MonoBehaviour>())
 				Host.Call(c, "OnDisable");
-			foreach (Component c in go.components)
+			foreach (MonoBehaviour c in go.components.OfType<MonoBehaviour>())
 				Host.Call(c, "OnDestroy");
 			foreach (Transform child in go.transform.Cast<Transform>().ToList())
 				Destroy(child.gameObject);
@@ -87,9 +87,8 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value = null)
 		{
-			foreach (Component c in components.ToList())
-				if (c is MonoBehaviour)
-					Host.Call(c, methodName, value == null ? new object[0] : new[] { value });
+			foreach (MonoBehaviour c in components.OfType<MonoBehaviour>().ToList())
+				Host.Call(c, methodName, value == null ? new object[0] : new[] { value });
 		}
 	}
 
