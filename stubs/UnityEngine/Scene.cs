@@ -158,9 +158,11 @@ namespace UnityEngine
 					continue;
 				foreach (BoxCollider other in Boxes.Where(b => b != own).ToList())
 				{
+					// One pair whichever of the two moves, so two rigidbodies meet once.
+					var pair = own.GetHashCode() < other.GetHashCode() ? (own, other) : (other, own);
 					if (!own.Overlaps(other))
-						s_touching.Remove((own, other));
-					else if (s_touching.Add((own, other)))
+						s_touching.Remove(pair);
+					else if (s_touching.Add(pair))
 					{
 						other.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = own.gameObject });
 						own.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = other.gameObject });
