@@ -56,10 +56,8 @@ public class LevelTests : SceneTest
 	[Fact]
 	public void SwingingArmPausesAtEachLimit()
 	{
-		Arm180Script arm = Add<Arm180Script>("Arm");
+		Arm180Script arm = Make<Arm180Script>("Arm", "rotateVelocity", 60f, "pauseTime", 0.5f, "limitLeft", 90f, "limitRight", 150f, "positive", true);
 		arm.transform.rotation = Quaternion.Euler(270, 90, 0);
-		foreach (var (field, value) in new (string, object)[] { ("rotateVelocity", 60f), ("pauseTime", 0.5f), ("limitLeft", 90f), ("limitRight", 150f), ("positive", true) })
-			Host.Set(arm, field, value);
 		Host.Step(25);
 		Assert.Equal(90, arm.transform.rotation.eulerAngles.y, 3);
 		Host.Step(70);
@@ -209,13 +207,11 @@ public class LevelTests : SceneTest
 
 	static Camera[] CameraRig()
 	{
-		CameraManager manager = Make<CameraManager>("CameraManager", "fieldOfViewWithBanner", 50f, "fieldOfViewWithoutBanner", 40f);
 		Camera main = Add<Camera>("Main Camera"), holes = Add<Camera>("Holes Camera");
 		Add<SpriteRenderer>("Frame").transform.parent = main.transform;
-		foreach (var (field, value) in new (string, object)[] { ("pivotCamera", new GameObject("pivot")), ("pivotCameraHoles", new GameObject("pivotHoles")),
-			("positionWithBanner", Point("with", 1)), ("positionWithoutBanner", Point("without", 2)),
-			("cameraMain", main), ("cameraHoles", holes) })
-			Host.Set(manager, field, value);
+		Make<CameraManager>("CameraManager", "fieldOfViewWithBanner", 50f, "fieldOfViewWithoutBanner", 40f, "pivotCamera", new GameObject("pivot"),
+			"pivotCameraHoles", new GameObject("pivotHoles"), "positionWithBanner", Point("with", 1), "positionWithoutBanner", Point("without", 2),
+			"cameraMain", main, "cameraHoles", holes);
 		Host.Step();
 		return new[] { main, holes };
 	}

@@ -16,14 +16,17 @@ namespace UnityEngine
 
 		public static bool quitRequested;
 
-		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		/// <summary>Every component of type T in the scene, in the order of their objects.</summary>
+		internal static IEnumerable<T> All<T>() { return objects.SelectMany(o => o.components).OfType<T>(); }
+
+		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		/// <summary>Calls a method by name, private and protected too, where the type has it.</summary>
 		internal static void Call(Component target, string method, params object[] args)
 		{
 			for (Type t = target.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
 			{
-				MethodInfo m = t.GetMethods(All).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+				MethodInfo m = t.GetMethods(Members).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
 				if (m != null)
 				{
 					m.Invoke(target, args);
@@ -37,7 +40,7 @@ namespace UnityEngine
 		{
 			for (Type t = target.GetType(); t != null; t = t.BaseType)
 			{
-				FieldInfo f = t.GetField(field, All);
+				FieldInfo f = t.GetField(field, Members);
 				if (f != null)
 				{
 					f.SetValue(target, value);

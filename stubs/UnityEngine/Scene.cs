@@ -22,7 +22,7 @@ namespace UnityEngine
 		}
 
 		public static Camera[] allCameras {
-			get { return Host.objects.Select(o => o.GetComponent<Camera>()).Where(c => c != null && c.enabled).ToArray(); }
+			get { return Host.All<Camera>().Where(c => c.enabled).ToArray(); }
 		}
 
 		public static Camera main { get { return allCameras.FirstOrDefault(); } }
@@ -135,7 +135,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		static IEnumerable<BoxCollider> Boxes { get { return Host.objects.SelectMany(o => o.components).OfType<BoxCollider>().Where(b => b.enabled); } }
+		static IEnumerable<BoxCollider> Boxes { get { return Host.All<BoxCollider>().Where(b => b.enabled); } }
 
 		public static bool Raycast(Ray ray, out RaycastHit hit)
 		{
@@ -148,7 +148,7 @@ namespace UnityEngine
 		/// <summary>Moves each rigidbody by its velocity, then tells both objects of each new overlap.</summary>
 		internal static void Step()
 		{
-			foreach (Rigidbody body in Host.objects.SelectMany(o => o.components).OfType<Rigidbody>().ToList())
+			foreach (Rigidbody body in Host.All<Rigidbody>().ToList())
 			{
 				body.velocity += body.force * (Time.fixedDeltaTime / body.mass);
 				body.force = Vector3.zero;
@@ -178,7 +178,7 @@ namespace UnityEngine
 	{
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
 		{
-			return new RaycastHit2D { collider = Host.objects.SelectMany(o => o.components).OfType<BoxCollider2D>().FirstOrDefault(b => b.enabled
+			return new RaycastHit2D { collider = Host.All<BoxCollider2D>().FirstOrDefault(b => b.enabled
 				&& Math.Abs(origin.x - b.transform.position.x) <= b.size.x / 2 && Math.Abs(origin.y - b.transform.position.y) <= b.size.y / 2) };
 		}
 	}
