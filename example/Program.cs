@@ -38,7 +38,7 @@ static class Program
 		}
 	}
 
-	/// <summary>A finger taps the object, then the scripts run until a scene it asks for loads.</summary>
+	/// <summary>A finger taps the object, then the scripts run 30 frames, time for a fade to end and its scene to load.</summary>
 	static void Tap(string name)
 	{
 		Console.WriteLine("Tap \"{0}\".", name);
@@ -140,6 +140,8 @@ static class Program
 		Store.Instance.AddCurrency(new Currency { Id = "currency-1" });
 		Store.Instance.AddProduct(new[] { new Product { Id = "item-1" }, new Product { Id = "item-2" }, pack,
 			new Product { Id = "android.test.purchased", IdIAP = "android.test.purchased" } });
+		Host.Set(shop.AddComponent<StoreOpenIAB>(), "m_marketKey", "market-key");
+		Frames(1);
 		foreach (string call in new[] { "Coins", "Virtual", "Pack", "Gift", "Multiple", "IAP", "Consume" })
 		{
 			shop.SendMessage(call);

@@ -66,7 +66,9 @@ public class FadeCamera : MonoBehaviour {
 		m_isFadingVar = true;
 		if(fadeDuration <= 0.0f)
 		{
+			m_TargetScreenOverlayColor = newScreenOverlayColor;
 			SetScreenOverlayColor(newScreenOverlayColor);
+			m_isFadingVar = false;
 		}
 		else
 		{

@@ -83,12 +83,12 @@ public class MenuLevels : MonoBehaviour
 						tr.GetComponent<MeshRenderer>().enabled = true;
 						
 						// Shows minutes:seconds.hundredths by keeping the first two millisecond
-						// digits, e.g. 83.456 s gives "1:23.45"; below 100 ms all digits show, so
-						// 5 ms reads ".5".
+						// digits, e.g. 83.456 s gives "1:23.45"; below 100 ms they are padded to
+						// three digits first, so 9.05 s reads "0:9.05".
 						if(ts.Milliseconds.ToString().Length >= 3){
 							tr.GetComponent<TextMesh>().text = ts.Minutes.ToString() + ":" + ts.Seconds.ToString() + "." + ts.Milliseconds.ToString().Substring(0,2);
 						}else{
-							tr.GetComponent<TextMesh>().text = ts.Minutes.ToString() + ":" + ts.Seconds.ToString() + "." + ts.Milliseconds.ToString();
+							tr.GetComponent<TextMesh>().text = ts.Minutes.ToString() + ":" + ts.Seconds.ToString() + "." + ts.Milliseconds.ToString("000").Substring(0,2);
 						}
 					}
 				}

@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts and ends on an empty world; scenes are built as their files hold them.</summary>
+/// <summary>Each test starts and ends on an empty world and builds the objects its scene needs.</summary>
 public abstract class SceneTest : IDisposable
 {
 	protected SceneTest() { Host.Reset(); }
@@ -37,7 +37,7 @@ public abstract class SceneTest : IDisposable
 		return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 	}
 
-	/// <summary>The main camera at z = -10, with FadeCamera, as each menu scene has it.</summary>
+	/// <summary>The main camera at z = -10, with FadeCamera, which the menus fade through.</summary>
 	protected static FadeCamera MainCamera()
 	{
 		return Add<FadeCamera>(Add<Camera>("Main Camera", 0, 0, -10));

@@ -145,7 +145,7 @@ public class LevelTests : SceneTest
 		Add<PinballObstacleScript>(Add<BoxCollider>("Bumper", 0, 0, 5));
 		ball.velocity = other.velocity = new Vector3(5, 0, 1);
 		Host.Step(8);
-		Assert.Equal(new Vector3(2, 0, 0.4f).ToString(), ball.velocity.ToString());
+		Assert.Equal(new Vector3(2.5f, 0, 0.5f).ToString(), ball.velocity.ToString());
 		Assert.Equal(new Vector3(5, 0, 1).ToString(), other.velocity.ToString());
 	}
 
@@ -193,7 +193,7 @@ public class LevelTests : SceneTest
 		Rigidbody ball = Ball();
 		Shadow shadow = Add<Shadow>("Shadow", 0, -1, 0);
 		Host.Set(shadow, "theBall", ball.transform);
-		ball.velocity = new Vector3(50, 10, -25);
+		ball.velocity = new Vector3(60, 10, -30);
 		Host.Step();
 		Assert.Equal(new Vector3(1, -1, -0.5f).ToString(), shadow.transform.position.ToString());
 	}

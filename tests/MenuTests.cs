@@ -17,6 +17,10 @@ public class MenuTests : SceneTest
 		Host.Step(16);
 		Assert.Equal(1f, texture.GetPixel(0, 0).a);
 		Assert.False(fade.isFading());
+		fade.StartFade(new Color(0, 0, 0, 0), 0);
+		Host.Step();
+		Assert.Equal(0f, texture.GetPixel(0, 0).a);
+		Assert.False(fade.isFading());
 	}
 }
 
@@ -172,8 +176,10 @@ public class MenuScreenTests : SceneTest
 		Host.Step(10);
 		Tap(GameObject.Find("level1").transform);
 		Assert.Equal("d1l1", NextScene());
+		PlayerPrefs.SetFloat("d1l1BestTime", 9.05f);
 		Levels();
 		Host.Step(10);
+		Assert.Equal("0:9.05", GameObject.Find("BestScore1").GetComponent<TextMesh>().text);
 		Tap(GameObject.Find("back").transform);
 		Assert.Equal("Main", NextScene());
 		Levels();
@@ -225,11 +231,17 @@ public class MenuScreenTests : SceneTest
 		PauseMenu(2, 5);
 		Host.Step();
 		Assert.Equal(0.0001f, Time.timeScale);
+		Rigidbody ball = Add<Rigidbody>("Ball");
+		ball.velocity = new Vector3(1, 0, 0);
+		Host.Step(10);
+		Assert.Equal(0, ball.transform.position.x);
 		Assert.True(GameObject.Find("ShadowPreGame").renderer.enabled);
 		Tap(GameObject.Find("play").transform);
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(GameObject.Find("ShadowPreGame").renderer.enabled);
 		Assert.Null(GameObject.Find("Pause"));
+		Host.Step();
+		Assert.True(ball.transform.position.x > 0);
 		string[] menus = { "MenuLevelEasy", "MenuLevelMedium", "MenuLevelDifficult" };
 		for (int difficulty = 1; difficulty <= 3; difficulty++)
 		{

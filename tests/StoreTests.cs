@@ -51,8 +51,8 @@ public class StoreTests : SceneTest, IStoreListener
 		Assert.False(store.Take(coins, 6));
 		Assert.True(store.Take(item1, 2));
 		Assert.Equal(new float[] { 0, 5 }, new[] { item1.Quantity, coins.Stock });
+		Assert.False(item1.Equipped);
 		Assert.False(store.Equip(item1));
-		Assert.True(store.Unequip(item1));
 		Assert.False(store.Unequip(item1));
 		Assert.Equal(new[] { "+2 item-1", "equip item-1", "-2 item-1", "unequip item-1" }, told);
 	}
@@ -117,13 +117,22 @@ public class StoreTests : SceneTest, IStoreListener
 		OpenIAB.PayNextPurchase();
 		store.Buy(new TransactionPackOpenIAB(iap, new[] { new TransactionGift(3, item2, false) }, false));
 		Assert.Equal(new float[] { 2, 3 }, new[] { iap.Quantity, item2.Quantity });
-		Assert.Equal(new[] { "fail", "fail", "success", "success" }, told.FindAll(s => s == "success" || s == "fail"));
+		store.Buy(new TransactionPackOpenIAB(iap, new[] { new TransactionGift(3, item2, false) }, true));
+		store.Buy(new TransactionOpenIAB(item1, 4, false));
+		OpenIAB.PayNextPurchase();
+		store.Buy(new TransactionOpenIAB(iap, 1, false));
+		Assert.Equal(new float[] { 3, 3, 0 }, new[] { iap.Quantity, item2.Quantity, item1.Quantity });
+		Assert.Equal(new[] { "fail", "fail", "success", "success", "fail", "success" }, told.FindAll(s => s == "success" || s == "fail"));
 	}
 
 	[Fact]
 	public void BillingMapsSkusStartsWithTheKeyConsumesAndUnbinds()
 	{
+		OpenIAB.init(new Options());
+		OpenIAB.PayNextPurchase();
+		OpenIAB.purchaseProduct("android.test.purchased", string.Empty);
 		StoreOpenIAB billing = Billing();
+		Assert.Empty(OpenIAB.Owned.GetAllPurchases());
 		Assert.Equal(new[] { "android.test.purchased" }, OpenIAB.MappedSkus.Keys);
 		Assert.Equal("market-key", OpenIAB.StartedWith.storeKeys[OpenIAB_Android.STORE_GOOGLE]);
 		OpenIAB.PayNextPurchase();
@@ -162,6 +171,13 @@ public class StoreTests : SceneTest, IStoreListener
 		Assert.True(reader.Read(out error));
 		Assert.Equal(1, reader.GetCurrency("currency-1").Stock);
 		Assert.Equal(3, reader.GetProduct("item-1").Quantity);
+		coins.Stock = 99;
+		other.SetCurrency(coins);
+		Assert.True(other.Save(out error));
+		coins.Stock = 0;
+		other = Storage(file, "key-2");
+		Assert.True(other.Read(out error));
+		Assert.Equal(99, other.GetCurrency("currency-1").Stock);
 		Assert.False(Storage("missing.json", "key-1").Read(out error));
 		Assert.Equal("File does not exists", error);
 	}
@@ -169,12 +185,12 @@ public class StoreTests : SceneTest, IStoreListener
 	[Fact]
 	public void TimedGiftGivesOnceItsWaitHasPassed()
 	{
-		TimedGift gift = Make<TimedGift>("Gift", "m_currencyId", "currency-1", "m_gift", 5f, "m_secondsToWait", 2f);
+		TimedGift gift = Make<TimedGift>("Gift", "m_currencyId", "currency-1", "m_gift", 5f, "m_secondsToWait", 90f);
 		float received = 0;
 		gift.GiftReceived += coinsReceived => received += coinsReceived;
 		Host.Step();
 		Assert.Equal(0, coins.Stock);
-		gift.RewardDate = System.DateTime.Now.AddSeconds(-3);
+		gift.RewardDate = System.DateTime.Now.AddSeconds(-100);
 		Host.Step(2);
 		Assert.Equal(new float[] { 5, 5 }, new[] { coins.Stock, received });
 	}

@@ -5,8 +5,18 @@ namespace Market
 {
     public class Currency
     {
-        public string Id { get; set; }
-        public float Stock { get; set; }
+        protected string m_id;
+        protected float m_stock;
+
+        public string Id {
+            get { return m_id; }
+            set { m_id = value; }
+        }
+
+        public float Stock {
+            get { return m_stock; }
+            set { m_stock = value; }
+        }
 
         public virtual Dictionary<string, string> Serialize ()
         {

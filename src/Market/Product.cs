@@ -5,10 +5,30 @@ namespace Market
 {
     public class Product
     {
-        public string Id { get; set; }
-        public string IdIAP { get; set; }
-        public float Quantity { get; set; }
-        public bool Equipped { get; set; }
+        protected string m_id;
+        protected string m_idIAP;
+        protected float m_quantity;
+        protected bool m_equipped;
+
+        public string Id {
+            get { return m_id; }
+            set { m_id = value; }
+        }
+
+        public string IdIAP {
+            get { return m_idIAP; }
+            set { m_idIAP = value; }
+        }
+
+        public float Quantity {
+            get { return m_quantity; }
+            set { m_quantity = value; }
+        }
+
+        public bool Equipped {
+            get { return m_equipped; }
+            set { m_equipped = value; }
+        }
 
         public virtual bool IsIAP ()
         {

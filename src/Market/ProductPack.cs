@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Market
 {
-    /// <summary>One entry of a pack: a product's or a currency's id, and how many it gives.</summary>
+    // One entry of a pack: a product's or a currency's id, and how many it gives.
     public class PackItem
     {
         public string item;
@@ -11,11 +11,16 @@ namespace Market
 
     public class ProductPack : Product
     {
-        public List<PackItem> Items { get; set; }
+        protected List<PackItem> m_items;
+
+        public List<PackItem> Items {
+            get { return m_items; }
+            set { m_items = value; }
+        }
 
         public ProductPack ()
         {
-            Items = new List<PackItem> ();
+            m_items = new List<PackItem> ();
         }
     }
 }

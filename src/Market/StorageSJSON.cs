@@ -143,9 +143,10 @@ namespace Market
             }
             errorMsg = string.Empty;
             StreamReader r = new StreamReader (filePath);
-            m_root = JSON.Parse (r.ReadToEnd ());
-            if (m_root != null && m_root["Key"].Value.Equals (Key))
+            JSONNode root = JSON.Parse (r.ReadToEnd ());
+            if (root != null && root["Key"].Value.Equals (Key))
             {
+                m_root = root;
                 m_currencies = m_root["Currencies"];
                 m_products = m_root["Products"];
             }

@@ -19,12 +19,14 @@ namespace Market
         {
             OpenIABEventManager.purchaseSucceededEvent += IAP_PurchaseSucceded;
             OpenIABEventManager.purchaseFailedEvent += IAP_PurchaseFailed;
+            OpenIABEventManager.queryInventorySucceededEvent += QueryInventorySucceded;
         }
 
         void OnDisable ()
         {
             OpenIABEventManager.purchaseSucceededEvent -= IAP_PurchaseSucceded;
             OpenIABEventManager.purchaseFailedEvent -= IAP_PurchaseFailed;
+            OpenIABEventManager.queryInventorySucceededEvent -= QueryInventorySucceded;
         }
 
         void Awake ()
@@ -63,6 +65,7 @@ namespace Market
             o.storeKeys = new Dictionary<string, string> ();
             o.storeKeys.Add (OpenIAB_Android.STORE_GOOGLE, MarketKey);
             OpenIAB.init (o);
+            OpenIAB.queryInventory ();
         }
 
         protected virtual void OnDestroy ()

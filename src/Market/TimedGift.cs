@@ -63,7 +63,7 @@ namespace Market
         void LateUpdate ()
         {
             TimeSpan ts = TimeElapsed ();
-            if (ts.Days >= DaysToWait && ts.Minutes >= MinutesToWait && ts.Seconds >= SecondsToWait)
+            if (ts >= TimeSpan.FromDays (DaysToWait) + TimeSpan.FromMinutes (MinutesToWait) + TimeSpan.FromSeconds (SecondsToWait))
             {
                 Currency c = Currency;
                 if (c != null)

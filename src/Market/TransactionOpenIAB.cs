@@ -18,10 +18,6 @@ namespace Market
             m_Product = Product;
             m_buyOnce = buyOnce;
             m_quantity = quantity;
-
-            OpenIABEventManager.purchaseSucceededEvent += PurchaseSucceded;
-            OpenIABEventManager.purchaseFailedEvent += PurchaseFailed;
-            OpenIABEventManager.billingNotSupportedEvent += BillingNotSupported;
         }
 
         public float Price {
@@ -58,7 +54,12 @@ namespace Market
                 return;
             }
             if (Product.IsIAP ())
+            {
+                OpenIABEventManager.purchaseSucceededEvent += PurchaseSucceded;
+                OpenIABEventManager.purchaseFailedEvent += PurchaseFailed;
+                OpenIABEventManager.billingNotSupportedEvent += BillingNotSupported;
                 OpenIAB.purchaseProduct (Product.IdIAP, string.Empty);
+            }
         }
 
         protected virtual void PurchaseSucceded (OnePF.Purchase obj)

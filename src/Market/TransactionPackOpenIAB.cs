@@ -28,9 +28,6 @@ namespace Market
             {
                 m_items[n++] = i;
             }
-            OpenIABEventManager.purchaseSucceededEvent += PurchaseSucceded;
-            OpenIABEventManager.purchaseFailedEvent += PurchaseFailed;
-            OpenIABEventManager.billingNotSupportedEvent += BillingNotSupported;
         }
 
         public float Price {
@@ -69,7 +66,12 @@ namespace Market
                 return;
             }
             if (Product.IsIAP ())
+            {
+                OpenIABEventManager.purchaseSucceededEvent += PurchaseSucceded;
+                OpenIABEventManager.purchaseFailedEvent += PurchaseFailed;
+                OpenIABEventManager.billingNotSupportedEvent += BillingNotSupported;
                 OpenIAB.purchaseProduct (Product.IdIAP, string.Empty);
+            }
         }
 
         protected virtual void PurchaseSucceded (OnePF.Purchase obj)

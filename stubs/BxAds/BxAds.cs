@@ -1,5 +1,5 @@
 // Stand-in for the BxAds ad plug-in: no ad network is reached here and no ad is shown. The copy in
-// the scene is GetInstance(); its banner shows only where a test says so.
+// the scene is GetInstance(); its banner shows only where the scene sets bannerShowing.
 using UnityEngine;
 
 public class BxAds : MonoBehaviour

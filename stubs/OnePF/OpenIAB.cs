@@ -1,6 +1,7 @@
 // Stand-in for the OpenIAB billing plug-in (namespace OnePF): no store is reached here. It answers
 // unpaid: a purchase before init is not supported, and after init it fails, unless a test's own
-// call to PayNextPurchase makes the next one pay.
+// call to PayNextPurchase makes the next one pay. The inventory it is asked for is what was bought
+// and not consumed.
 using System;
 using System.Collections.Generic;
 
@@ -41,10 +42,12 @@ namespace OnePF
 		public static event Action<Purchase> purchaseSucceededEvent;
 		public static event Action<string> purchaseFailedEvent;
 		public static event Action<string> billingNotSupportedEvent;
+		public static event Action<Inventory> queryInventorySucceededEvent;
 
 		internal static void Succeeded(Purchase p) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(p); }
 		internal static void Failed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
 		internal static void NotSupported(string error) { if (billingNotSupportedEvent != null) billingNotSupportedEvent(error); }
+		internal static void InventoryQueried(Inventory inventory) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(inventory); }
 	}
 
 	public static class OpenIAB
@@ -84,6 +87,13 @@ namespace OnePF
 			Purchase p = new Purchase(sku);
 			s_owned.Add(p);
 			OpenIABEventManager.Succeeded(p);
+		}
+
+		/// <summary>Answers with what is owned, once billing is set up.</summary>
+		public static void queryInventory()
+		{
+			if (StartedWith != null)
+				OpenIABEventManager.InventoryQueried(Owned);
 		}
 
 		public static void consumeProduct(Purchase purchase) { s_owned.Remove(purchase); }

@@ -10,7 +10,7 @@ namespace UnityEngine
 		public static float timeScale = 1;
 		public static float deltaTime { get { return timeScale / 60f; } }
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get { return 0.02f; } }
+		public static float fixedDeltaTime { get { return 1 / 60f; } }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -25,7 +25,7 @@ namespace UnityEngine
 		public TouchPhase phase;
 	}
 
-	/// <summary>Each member is set by the host; keys, touches and mouse edges last one frame.</summary>
+	/// <summary>Set by the host, and multiTouchEnabled by the scripts; keys, touches and mouse edges last one frame.</summary>
 	public static class Input
 	{
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();

@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
 		internal static readonly List<Component> pending = new List<Component>();
 		static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
+		static double s_fixedTime;
 
 		public static bool quitRequested;
 
@@ -75,8 +76,11 @@ namespace UnityEngine
 						Call(c, method);
 				pending.RemoveAll(fresh.Contains);
 			}
-			Each("FixedUpdate");
-			Physics.Step();
+			for (s_fixedTime += Time.deltaTime; s_fixedTime >= Time.fixedDeltaTime; s_fixedTime -= Time.fixedDeltaTime)
+			{
+				Each("FixedUpdate");
+				Physics.Step();
+			}
 			Each("Update");
 			Each("LateUpdate");
 			Each("OnGUI");
@@ -117,6 +121,7 @@ namespace UnityEngine
 			Input.mouseHeld = Input.mouseWasHeld = false;
 			Input.multiTouchEnabled = true;
 			Time.timeScale = 1;
+			s_fixedTime = 0;
 			AudioListener.volume = 1;
 			AudioListener.pause = false;
 			Application.levelToLoad = null;
