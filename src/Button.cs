@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A button is owned by one touch from Began to Ended; other fingers are ignored until it is
-/// released.
+/// A button is owned by one touch from Began to Ended or Canceled; other fingers are ignored
+/// until it is released.
 /// </summary>
 [RequireComponent(typeof(AudioSource))]
 public class Button : MonoBehaviour
@@ -34,6 +34,8 @@ public class Button : MonoBehaviour
 				OnPointerDown(touch.position,touch.fingerId);
 			if (touch.phase == TouchPhase.Ended)
 				OnPointerUp(touch.position,touch.fingerId);
+			if (touch.phase == TouchPhase.Canceled && m_touchId == touch.fingerId)
+				Awake(); // a cancelled touch releases the button without a click
 			if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary)
 				OnPointerMove(touch.position,touch.fingerId); }
 	}

@@ -29,7 +29,7 @@ public class FadeCamera : MonoBehaviour {
 	
 	void OnGUI()
 	{
-		if(m_CurrentScreenOverlayColor != m_TargetScreenOverlayColor)
+		if(m_CurrentScreenOverlayColor != m_TargetScreenOverlayColor && Event.current.type == EventType.Repaint)
 		{
 			// Snaps to the target once the remaining alpha gap is smaller than one step, so the
 			// fade does not overshoot.

@@ -165,7 +165,8 @@ public class StoreTests : SceneTest, IStoreListener
 		coins.Stock = 0;
 		item1.Quantity = 0;
 		StorageSJSON other = Storage(file, "key-2");
-		Assert.True(other.Read(out error));
+		Assert.False(other.Read(out error));
+		Assert.Equal("Key does not match", error);
 		Assert.Equal(0, other.GetCurrency("currency-1").Stock);
 		StorageSJSON reader = Storage(file, "key-1");
 		Assert.True(reader.Read(out error));

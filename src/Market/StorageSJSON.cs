@@ -143,15 +143,24 @@ namespace Market
             }
             errorMsg = string.Empty;
             StreamReader r = new StreamReader (filePath);
-            JSONNode root = JSON.Parse (r.ReadToEnd ());
+            JSONNode root;
+            try
+            {
+                root = JSON.Parse (r.ReadToEnd ());
+            }
+            finally
+            {
+                r.Close ();
+            }
             if (root != null && root["Key"].Value.Equals (Key))
             {
                 m_root = root;
                 m_currencies = m_root["Currencies"];
                 m_products = m_root["Products"];
             }
-            r.Close ();
-            return true;
+            else
+                errorMsg = "Key does not match";
+            return errorMsg.Length == 0;
         }
 
         public virtual bool Save (out string errorMsg)
@@ -159,8 +168,14 @@ namespace Market
             errorMsg = string.Empty;
             string filePath = Path.Combine (Application.persistentDataPath, m_filePath);
             StreamWriter w = new StreamWriter (filePath);
-            w.Write (m_root.ToString ());
-            w.Close ();
+            try
+            {
+                w.Write (m_root.ToString ());
+            }
+            finally
+            {
+                w.Close ();
+            }
             return true;
         }
 

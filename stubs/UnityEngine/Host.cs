@@ -83,7 +83,11 @@ namespace UnityEngine
 			}
 			Each("Update");
 			Each("LateUpdate");
-			Each("OnGUI");
+			foreach (EventType type in new[] { EventType.Layout, EventType.Repaint })
+			{
+				Event.current.type = type;
+				Each("OnGUI");
+			}
 			Input.keysDown.Clear();
 			Input.touches = new Touch[0];
 			Input.mouseWasHeld = Input.mouseHeld;

@@ -231,6 +231,15 @@ namespace UnityEngine
 		public static void Label(Rect position, Texture2D image, GUIStyle style) { }
 	}
 
+	public enum EventType { Layout, Repaint }
+
+	/// <summary>The GUI event that OnGUI is called for; the host sends a layout and a repaint each frame.</summary>
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type;
+	}
+
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
 	public class AudioSource : Behaviour
